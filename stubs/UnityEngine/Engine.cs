@@ -26,7 +26,7 @@ public static class Engine
     public static void Prefab(GameObject original) => original.Tree().ForEach(o => objects.Remove(o));
 
     // Awake, then Start, once for each behaviour that has not had them.
-    public static void Prepare()
+    static void Prepare()
     {
         var behaviours = Behaviours();
         foreach (var b in behaviours.Where(b => !b.awoken && !b.destroyed))
