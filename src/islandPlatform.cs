@@ -23,7 +23,7 @@ public class islandPlatform : MonoBehaviour
 
     /// <summary>
     /// When a spawn collider is destroyed without the player ever landing on it, that counts as
-    /// falling off, and the player dies.
+    /// falling off, and the player dies; the scene's unloading does not.
     /// </summary>
     private void OnDestroy()
     {
@@ -33,7 +33,7 @@ public class islandPlatform : MonoBehaviour
             // A blocked-off platform counts as never landed on, so destroying it ends the run.
             landedOn = false;
         }
-        if (!landedOn && gameObject.CompareTag("islandSpawnCollider"))
+        if (!landedOn && gameObject.CompareTag("islandSpawnCollider") && gameObject.scene.isLoaded)
         {
             GameControll.instance.PlayerDied();
         }

@@ -103,6 +103,11 @@ public class JobTests
         Assert.Single(Engine.objects);
 
         Game();
+        SpawnOnly(0);
+        Do("send buttons Menu");
+        Assert.Single(Engine.objects);
+
+        Game();
         SpawnOnly(3);
         Do("enter player rockIsland(Clone)");
         Assert.Equal(new[] { "menu" }, SceneManager.loaded);

@@ -99,6 +99,7 @@ public class GameObject : Object
     }
 
     public Transform transform => (Transform)components[0];
+    public SceneManagement.Scene scene => default;
 
     public T AddComponent<T>() where T : Component, new()
     {

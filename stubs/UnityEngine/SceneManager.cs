@@ -10,16 +10,21 @@ public enum LoadSceneMode
     Additive
 }
 
+// Every loaded scene goes in a teardown.
+public struct Scene
+{
+    public bool isLoaded => !SceneManager.tearingDown;
+}
+
 public static class SceneManager
 {
     // The loaded scenes, the active one first.
     public static readonly List<string> loaded = new();
-    static bool tearingDown;
+    internal static bool tearingDown;
 
     public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
     {
-        // An OnDestroy that asks for a load while the scene is torn down joins the load under way.
-        if (tearingDown || Engine.quit)
+        if (Engine.quit)
         {
             return;
         }
