@@ -4,7 +4,7 @@ public class cloudScript : MonoBehaviour
 {
     public float cloudDistance;
     public Transform cameraParent;
-    Vector3 playerLastPos;
+    Vector3 cameraLastPos;
     Transform tr;
     public Vector3 temp;
 
@@ -12,7 +12,7 @@ public class cloudScript : MonoBehaviour
     void Start()
     {
         tr = GetComponent<Transform>();
-        playerLastPos = cameraParent.position;
+        cameraLastPos = cameraParent.position;
     }
 
     // Update is called once per frame
@@ -20,9 +20,9 @@ public class cloudScript : MonoBehaviour
     {
         // Moves by cloudDistance times the camera's movement since the last step; 1 keeps clouds
         // fixed on screen, 0 leaves them in place in the world.
-        Vector3 posDif = cameraParent.position - playerLastPos;
+        Vector3 posDif = cameraParent.position - cameraLastPos;
         tr.position += posDif * cloudDistance;
-        playerLastPos = cameraParent.position;
+        cameraLastPos = cameraParent.position;
 
         temp = cameraParent.position - tr.position;
     }
