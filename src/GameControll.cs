@@ -104,7 +104,7 @@ public class GameControll : MonoBehaviour
     {
         // The score is the x position times displayedSpeed, so x = 40 at a speed of 2.5 reads "100
         // m".
-        currentScore = (int)((player.transform.position.x * displayedSpeed));
+        currentScore = (int)(player.transform.position.x * displayedSpeed);
         scoreTxt.text = currentScore.ToString() + " m";
         // Spawns the high score island once, when its x position (high score divided by
         // displayedSpeed) is within a screen width plus 3 units ahead of the player.
@@ -113,7 +113,7 @@ public class GameControll : MonoBehaviour
             highScoreIslandSpawned = true;
             // Placed one and a half screen heights below the player so it appears as a lower
             // island.
-            Instantiate(HighscoreIsland, new Vector3(currentHighScore / displayedSpeed - 0, player.transform.position.y - displayHeight * 1.5f), Quaternion.identity);
+            Instantiate(HighscoreIsland, new Vector3(currentHighScore / displayedSpeed, player.transform.position.y - displayHeight * 1.5f), Quaternion.identity);
         }
     }
 

@@ -78,13 +78,13 @@ public class playerMover : MonoBehaviour
         // Touching a spawn collider adds the next island at once.
         if (collision.gameObject.CompareTag("islandSpawnCollider"))//only used shortly the second landedon platform before it is destroyed 
         {
-            GameControll.instance.SpawnRandomIsland(tf.transform.position);
+            GameControll.instance.SpawnRandomIsland(tf.position);
         }
     }
 
     public void SpawnIslandFromExtern()
     {
-        GameControll.instance.SpawnRandomIsland(tf.transform.position);
+        GameControll.instance.SpawnRandomIsland(tf.position);
     }
 
     private void OnCollisionExit2D(Collision2D collision)
@@ -126,7 +126,7 @@ public class playerMover : MonoBehaviour
     public void SetDefaultVelocity()
     {
         isVelocityException = false;
-        exceptionVelocity = (new Vector3(0, 0));
+        exceptionVelocity = new Vector3(0, 0);
         xSpeed = defaultXSpeed;
     }
 
