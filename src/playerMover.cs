@@ -108,11 +108,11 @@ public class playerMover : MonoBehaviour
     /// With onlyX set, only the running speed changes and gravity still applies; otherwise the full
     /// velocity is locked.
     /// </summary>
-    public void SetExceptionVelocity(Vector3 newVelocity, bool onlyX = false, bool onIsland = true, bool Fgliding = false)//only used a few times (falling down a lader)
+    public void SetExceptionVelocity(Vector3 newVelocity, bool onlyX = false, bool onIsland = true, bool isGliding = false)//only used a few times (falling down a lader)
     {
         anim.SetBool("onIsland", onIsland);
-        anim.SetBool("gliding", Fgliding); 
-        gliding = Fgliding;//important so glidign component does not pull player down
+        anim.SetBool("gliding", isGliding); 
+        gliding = isGliding;//important so glidign component does not pull player down
         if (onlyX)//only set xSpeed
         {
             xSpeed = newVelocity[0];
