@@ -7,12 +7,12 @@ using Xunit;
 // The engine's state is static, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     readonly string highScoreFile;
 
     // Starts as the program does, tearing the last test's scene down before the data folder moves.
-    public JobTests()
+    public GameTests()
     {
         Program.Begin();
         Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
